@@ -715,12 +715,11 @@ public class EquipManagerLogic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Called back by the unlock prompt with the index it was given. Positive indexes refocus that
-	/// item slot. Anything else is treated as the second weapon slot, after its icon is reset from
-	/// "lock".
+	/// Called back by the unlock prompt with the index it was given. Item indexes (0 and up) refocus
+	/// that item slot. -1 is the second weapon slot, refocused after its icon is reset from "lock".
 	/// </summary>
 	public void updateUnlockItemSlotForce(int index) {
-		if (index > 0) {
+		if (index >= 0) {
 			SetForceSlot(itemSlots[index], "item" + (index + 1) + "Slot");
 		} else {
 			resetWeaponSlotSprite();

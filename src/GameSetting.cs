@@ -36,6 +36,15 @@ public partial class GameSetting
 
     static GameSetting mGameSetting;
 
+    public static GameSetting GetInstance()
+    {
+        if (mGameSetting == null)
+        {
+            mGameSetting = new GameSetting();
+        }
+        return mGameSetting;
+    }
+
     public bool isInstallFreedom = false;
 
     public WeaponConfiguration weaponConfiguration;
@@ -834,8 +843,8 @@ public partial class GameSetting
 
     public void equipGrenade(WeaponConfiguration.ShopItem item)
     {
-        // Nothing is saved here. The change persists on the next save().
         playerConfiguration.grenade.itemId = item.id;
+        save();
     }
 
     public WeaponConfiguration.BulletProof bulletProofWithId(string id)
@@ -1087,6 +1096,9 @@ public partial class GameSetting
         long today = System.DateTime.Now.ToLocalTime().Ticks / 10000000 / 60 / 60 / 24;
         if (today > last)
         {
+            // A new day restarts the day's ad count.
+            playerConfiguration.vungleTimes = 0;
+            playerConfiguration.lastVungleTime = System.DateTime.Now.ToLocalTime().Ticks.ToString();
         }
     } 
 

@@ -61,6 +61,8 @@ public class SZEvent : MonoBehaviour {
 			yield return new WaitForSeconds(endTime-startTime);
 			
 			OnEventEnd();
+			isDone = true;
+			OnEventDone(this);
 		}
 	}
 		
