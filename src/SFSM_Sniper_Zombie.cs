@@ -275,6 +275,7 @@ public class SFSM_Sniper_Zombie : MonoBehaviour {
 		else if(!isOver && storyType != StoryType.TimeLimit)
 		{
 			yield return new WaitForSeconds(2f);
+			if(isOver) yield break;
 			Debug.Log("Has No Next State:"+exp);
 			//display result,won
 			isWin = true;
