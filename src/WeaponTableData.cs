@@ -7,7 +7,8 @@ using LitJson;
 public class WeaponTableData {
 	public WeaponTableDataRow[] rows;
 
-	public class WeaponTableDataRow {
+	// One level of a weapon: its stats, with the weapon's own fields repeated on every row.
+	public class WeaponTableDataRow : WeaponConfiguration.WeaponProperty {
 		public string id;
 		public string name;
 		public string showName;
@@ -16,21 +17,6 @@ public class WeaponTableData {
 		public int buyClipCount;
 		public string feature;
 		public int level;
-		public float acc;
-		public int ammo;
-		public int cash;
-		public float damage;
-		public float fireRate;
-		public int gold;
-		public float reloadRate;
-		public int unlockCash;
-		public int unlockGold;
-		public int unlockLevel;
-		public float Rdamage;
-		public float RfireRate;
-		public float RreloadRate;
-		public float Rammo;
-		public float Racc;
 	}
 
 	public WeaponTableData()
