@@ -19,7 +19,7 @@ public class ShopItemBuyConfirm : MonoBehaviour {
 		goldLabel.text = item.resource.gold.ToString();
 	}
 
-	void OnConfirm()
+	protected virtual void OnConfirm()
 	{
 		if (GameSetting.GetInstance().buyItems(item, 1))
 		{
