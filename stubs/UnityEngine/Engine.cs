@@ -165,17 +165,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Returned by LoadLevelAsync; the level name is recorded at once, so it is always done.
-	public sealed class AsyncOperation : YieldInstruction
-	{
-		public bool isDone
-		{
-			get { return true; }
-		}
-	}
-
-	// A running coroutine: null (or anything else) resumes next frame, WaitForSeconds once its time has passed,
-	// another Coroutine once that one has finished.
+	// A running coroutine: null (or anything else) resumes next frame, WaitForSeconds once its time has passed.
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
@@ -183,7 +173,6 @@ namespace UnityEngine
 		internal bool done;
 		int yieldFrame;
 		double resumeAt;
-		Coroutine waitFor;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -194,8 +183,7 @@ namespace UnityEngine
 		internal bool due
 		{
 			get {
-				return Engine.frameCount > yieldFrame && Engine.now >= resumeAt - 1e-6
-					&& (waitFor == null || waitFor.done || waitFor.owner.destroyed);
+				return Engine.frameCount > yieldFrame && Engine.now >= resumeAt - 1e-6;
 			}
 		}
 
@@ -206,7 +194,6 @@ namespace UnityEngine
 				return;
 			}
 			yieldFrame = Engine.frameCount;
-			waitFor = routine.Current as Coroutine;
 			resumeAt = routine.Current is WaitForSeconds wait ? Engine.now + wait.seconds : 0;
 		}
 	}

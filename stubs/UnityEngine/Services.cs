@@ -142,10 +142,9 @@ namespace UnityEngine
 			loadedLevelName = name;
 		}
 
-		public static AsyncOperation LoadLevelAsync(string name)
+		public static void LoadLevelAsync(string name)
 		{
 			loadedLevelName = name;
-			return new AsyncOperation();
 		}
 	}
 }
