@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The unlock prompt of an item slot or of the second weapon slot (index -1). After unlocking,
-/// updateObject refocuses the slot; when the player is short, the luck-of-money prompt opens.
+/// updateObject refocuses the slot and refreshes the screen; when the player is short, the
+/// luck-of-money prompt opens.
 /// </summary>
 public class UnlockItemConfirm : MonoBehaviour {
 	public PlayerConfiguration.EquipSlot slot;
@@ -23,6 +24,7 @@ public class UnlockItemConfirm : MonoBehaviour {
 		if (GameSetting.GetInstance().unlockSlot(slot))
 		{
 			updateObject.SendMessage("updateUnlockItemSlotForce", index);
+			updateObject.SendMessage("UpdateDataInTable");
 		}
 		else
 		{

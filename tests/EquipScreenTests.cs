@@ -273,6 +273,7 @@ public class EquipScreenTests
 	public void ItemSlotsUnlockInOrderAndALockedSlotFurtherOnLeadsToTheNextOne()
 	{
 		gs.playerConfiguration.itemSlots[0].unlockState = 0;
+		gs.playerConfiguration.itemSlots[0].resource.cash = 1000;
 		Open();
 		// Slots 1 and 2 are locked: the third slot's press asks to unlock the first.
 		Focus("item3Slot");
@@ -280,6 +281,7 @@ public class EquipScreenTests
 		Assert.Equal("mainWeaponSlot", Selected());
 		Confirm();
 		Assert.Equal("item1Slot", Selected());
+		Assert.Equal("empty 4000 50", icon["item1Slot"].spriteName + " " + Texts(new[] {bar.cashLabel, bar.goldLabel}));
 		Focus("item4Slot");
 		Assert.Equal(1, Dialog<UnlockItemConfirm>().index);
 		Assert.Equal("2000 0", Shown<UnlockItemConfirm>());

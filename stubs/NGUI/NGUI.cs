@@ -67,7 +67,7 @@ public static class NGUITools
 	// Active in the hierarchy.
 	public static bool GetActive(GameObject go)
 	{
-		return go != null && go.activeInHierarchy;
+		return go.activeInHierarchy;
 	}
 }
 

@@ -48,8 +48,6 @@ namespace UnityEngine
 		// Calls Frame(deltaTime) until at least that many seconds have passed.
 		public static void Run(float seconds, float deltaTime)
 		{
-			if (deltaTime <= 0f)
-				throw new ArgumentOutOfRangeException(nameof(deltaTime));
 			double end = now + seconds - 1e-6;
 			while (now < end)
 				Frame(deltaTime);
@@ -135,8 +133,6 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (routine == null)
-				throw new ArgumentNullException(nameof(routine));
 			var co = new Coroutine(owner, routine);
 			co.Step();
 			if (!co.done)

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): vectors, Quaternion, AnimationCurve and Random.
-using System.Linq;
-
 namespace UnityEngine
 {
 	public struct Vector2
@@ -82,20 +80,18 @@ namespace UnityEngine
 		}
 	}
 
-	// Linear between keys (sorted by time), clamped to the first and last key's values.
+	// Linear between keys (given in time order), clamped to the first and last key's values.
 	public class AnimationCurve
 	{
 		readonly Keyframe[] keys;
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
-			this.keys = keys.OrderBy(k => k.time).ToArray();
+			this.keys = keys;
 		}
 
 		public float Evaluate(float time)
 		{
-			if (keys.Length == 0)
-				return 0f;
 			if (time <= keys[0].time)
 				return keys[0].value;
 			for (int i = 1; i < keys.Length; i++)
@@ -117,10 +113,10 @@ namespace UnityEngine
 			return min + (max - min) * (random.Next(0, (1 << 24) + 1) / (float)(1 << 24));
 		}
 
-		// Uniform in min..max - 1 (max excluded); min when max <= min.
+		// Uniform in min..max - 1 (max excluded).
 		public static int Range(int min, int max)
 		{
-			return max <= min ? min : random.Next(min, max);
+			return random.Next(min, max);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of scene objects and assets, with Instantiate and Destroy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -34,21 +33,12 @@ namespace UnityEngine
 				Engine.pendingDestroys.Add(obj);
 		}
 
+		// The project only destroys GameObjects.
 		public static void DestroyImmediate(Object obj)
 		{
-			if (obj == null || obj.destroyed)
-				return;
-			if (obj is GameObject go) {
-				go.transform.SetParentRaw(null);
-				RemoveTree(go);
-			} else if (obj is Transform) {
-				Debug.LogError("Destroying the transform component is not allowed.");
-			} else if (obj is Component c) {
-				c.destroyed = true;
-				c.gameObject.components.Remove(c);
-			} else {
-				obj.destroyed = true;
-			}
+			GameObject go = (GameObject)obj;
+			go.transform.SetParentRaw(null);
+			RemoveTree(go);
 		}
 
 		static void RemoveTree(GameObject go)
@@ -63,15 +53,7 @@ namespace UnityEngine
 
 		static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
-			if (original == null)
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) {
-				Object copy = (Object)original.MemberwiseClone();
-				copy.destroyed = false;
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
 			GameObject root = CloneTree(source, null, map);
 			root.name = source.name + "(Clone)";
@@ -122,14 +104,6 @@ namespace UnityEngine
 				var copy = (Object[])array.Clone();
 				for (int i = 0; i < copy.Length; i++)
 					copy[i] = (Object)Remap(copy[i], map);
-				return copy;
-			}
-			Type type = value?.GetType();
-			if (type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)
-				&& typeof(Object).IsAssignableFrom(type.GetGenericArguments()[0])) {
-				var copy = (IList)Activator.CreateInstance(type);
-				foreach (object item in (IList)value)
-					copy.Add(Remap(item, map));
 				return copy;
 			}
 			return value;

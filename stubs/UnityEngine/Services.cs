@@ -46,20 +46,13 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// Reads Resources/<path>.<any extension> under AppContext.BaseDirectory as a TextAsset; null when absent.
+		// Reads Resources/<path>.<any extension> under AppContext.BaseDirectory as a TextAsset (the only type asked for); null when absent.
 		public static Object Load(string path, Type type)
 		{
-			if (!type.IsAssignableFrom(typeof(TextAsset)))
-				return null;
-			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-			string name = Path.GetFileName(path);
-			if (!Directory.Exists(dir))
-				return null;
-			string file = Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal)
-				.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+			string file = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources"), path + ".*").FirstOrDefault();
 			if (file == null)
 				return null;
-			return new TextAsset { name = name, text = File.ReadAllText(file) };
+			return new TextAsset { name = path, text = File.ReadAllText(file) };
 		}
 	}
 
@@ -88,12 +81,7 @@ namespace UnityEngine
 
 		public static int GetInt(string key)
 		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			return Store.TryGetValue(key, out object value) && value is int i ? i : defaultValue;
+			return Store.TryGetValue(key, out object value) && value is int i ? i : 0;
 		}
 
 		public static string GetString(string key)
@@ -113,7 +101,7 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value)
 		{
-			Store[key] = value ?? "";
+			Store[key] = value;
 		}
 
 		public static bool HasKey(string key)
