@@ -203,6 +203,10 @@ public partial class GameSetting
         catch (Exception ex)
         {
             Debug.LogError("Pack error:" + ex);
+            // A stored pack that cannot be parsed falls back to the bundled pack.
+            userPackReader = new JsonReader((Resources.Load("pack", typeof(TextAsset)) as TextAsset).text);
+            userPackReader.SkipNonMembers = true;
+            userPack = JsonMapper.ToObject<UserPack>(userPackReader);
         }
         Debug.Log("userPack:" + userPack.pack.Length);
 
@@ -278,11 +282,12 @@ public partial class GameSetting
         }
 
         // The mission table needs the instance, so it is created after playerConfiguration is
-        // loaded. missionPrecess is sized to it only when it is absent.
+        // loaded. missionPrecess is sized to it when it is absent, and grown when missions were
+        // added after it was saved.
         staticMissionContent = new StaticMissionContent(this);
-        if (playerConfiguration.missionPrecess == null)
+        if (playerConfiguration.missionPrecess == null || playerConfiguration.missionPrecess.Length < staticMissionContent.missions.Length)
         {
-            playerConfiguration.missionPrecess = new bool[staticMissionContent.missions.Length];
+            Array.Resize(ref playerConfiguration.missionPrecess, staticMissionContent.missions.Length);
         }
 
         WeaponTableData weaponTableData = new WeaponTableData();

@@ -37,12 +37,13 @@ public class SlotController : MonoBehaviour {
 	void initSpinItems(UIGrid grid,string[] sprints)
 	{
 		
-		// Destroy takes effect at the end of the frame, so old children still sit under the grid
-		// when Reposition runs below.
+		// Destroy takes effect at the end of the frame, so the old children are also detached,
+		// to keep them out of Reposition below.
 		foreach(Transform t in grid.transform)
 		{
 			Destroy(t.gameObject);
 		}
+		grid.transform.DetachChildren();
 		// Three extra items repeat the first sprites, so the strip can wrap seamlessly. Five
 		// sprites give 8 items, ordered 0,1,2,3,4,0,1,2.
 		for(int i=0;i<sprints.Length+3;i++)

@@ -35,6 +35,13 @@ public class GameSettingTests
 		gs = GameSetting.GetInstance();
 		Assert.Equal(50, gs.playerConfiguration.gold);
 		Assert.Equal(0, gs.getPackItemNum("30001"));
+		gs.addGold(7);
+		gs.save();
+		PlayerPrefs.SetString("UserPackKey", "{broken");
+		gs.refreshGameSetting();
+		gs = GameSetting.GetInstance();
+		Assert.Equal(57, gs.playerConfiguration.gold);
+		Assert.Equal(1, gs.getPackItemNum("20001"));
 	}
 
 	[Theory]
@@ -104,7 +111,7 @@ public class GameSettingTests
 		pc.lastUpdateSpinTime = Now();
 		pc.missionInfoList = new PlayerConfiguration.MissionInfo[] { new PlayerConfiguration.MissionInfo() };
 		pc = Reload(GameSetting.GetInstance()).playerConfiguration;
-		Assert.Equal(3, pc.missionPrecess.Length);
+		Assert.False(pc.missionPrecess[2]);
 		Assert.Equal(spinnerKept, pc.spinnerItemList != null);
 		Assert.Equal(infoKept, pc.missionInfoList != null);
 	}
@@ -233,6 +240,9 @@ public class GameSettingTests
 	public void CompletingAMissionMarksItCountsRepeatsPrunesItsInfoAndFlagsNewWeapons()
 	{
 		GameSetting gs = Scene.Fresh();
+		// a save from before the last missions were added
+		gs.playerConfiguration.missionPrecess = new bool[3];
+		gs = Reload(gs);
 		PlayerConfiguration pc = gs.playerConfiguration;
 		PlayerConfiguration.MissionInfo other = new PlayerConfiguration.MissionInfo { index = 3 };
 		pc.missionInfoList = new PlayerConfiguration.MissionInfo[] { new PlayerConfiguration.MissionInfo { index = 2 }, other };
@@ -250,6 +260,8 @@ public class GameSettingTests
 		Assert.True(gs.hasNewWeapon());
 		gs.setNotNewWeapon(revolver);
 		Assert.False(gs.hasNewWeapon());
+		gs.completeMission(gs.staticMissionContent.missions[8]);
+		Assert.True(pc.missionPrecess[8]);
 	}
 
 	[Theory]

@@ -6,7 +6,8 @@ public class SlotTests
 {
 	static readonly int[] first = { 20, 25, 25 }, count = { 5, 9, 9 };
 
-	// Three reels (cells 10 high, at y 7) that spin 3 up a frame, and the item prefab beside them.
+	// Three reels (cells 10 high, at y 7, each holding an old item) that spin 3 up a frame, and the
+	// item prefab beside them.
 	static UIGrid[] Slot(out SlotController slot)
 	{
 		Scene.Fresh();
@@ -20,6 +21,7 @@ public class SlotTests
 			grids[g].cellHeight = 10f;
 			grids[g].transform.localPosition = new Vector3(g, 7f, 0f);
 			grids[g].gameObject.AddComponent<SlotGrid>().speedCurve = new AnimationCurve(new Keyframe(0f, 3f));
+			Scene.Add<UISprite>(grids[g].gameObject, "old");
 		}
 		slot.leftGrid = grids[0];
 		slot.midGrid = grids[1];

@@ -100,6 +100,12 @@ namespace UnityEngine
 			return children[index];
 		}
 
+		public void DetachChildren()
+		{
+			foreach (Transform child in children.ToArray())
+				child.SetParentRaw(null);
+		}
+
 		public Transform Find(string name)
 		{
 			return children.Find(child => child.name == name);
