@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The equip screen's six jobs (issue 4), then the rules they rest on.
+/// The equip screen's six jobs, then the rules they rest on.
 /// </summary>
 public class EquipScreenTests
 {
