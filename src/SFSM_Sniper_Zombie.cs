@@ -95,7 +95,7 @@ public class SFSM_Sniper_Zombie : MonoBehaviour {
 		// Starts at -1 so the first OnChangeNextState call advances to stage 0.
 		currentStateIndex = -1;
 		
-		playerPropsManager = (PlayerPropsManager)GameObject.Find("!!!FPS Player Main").GetComponent<PlayerPropsManager>();
+		playerPropsManager = GameObject.Find("!!!FPS Player Main").GetComponent<PlayerPropsManager>();
 		
 		// The coroutine runs to its first yield here, so stage 0's front words show before the
 		// enemy tag below is set.
@@ -372,7 +372,7 @@ public class SFSM_Sniper_Zombie : MonoBehaviour {
 	public void addCash(int cash)
 	{
 		// The result is truncated to int, so a value of 3 at rate 0.5 pays 1.
-		cash = (int)((float)cash*mission.zombieCashRate);
+		cash = (int)(cash*mission.zombieCashRate);
 		cashRewards += cash;
 		GameSetting.GetInstance().addCash(cash);
 	}

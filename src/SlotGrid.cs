@@ -26,7 +26,7 @@ public class SlotGrid : MonoBehaviour {
 		{
 			// The curve is sampled by elapsed fraction 0..1 and gives the step per frame, so the
 			// speed depends on frame rate.
-			float speed = speedCurve.Evaluate((float)(currentTime/leftTweenTime));
+			float speed = speedCurve.Evaluate(currentTime/leftTweenTime);
 			transform.position = new Vector3(transform.position.x,transform.position.y+speed,transform.position.z);
 			currentTime += Time.deltaTime;
 		}
