@@ -34,7 +34,7 @@ public class SlotController : MonoBehaviour {
 		
 	}
 	
-	void initSpinItems(UIGrid grid,string[] sprints)
+	void initSpinItems(UIGrid grid,string[] sprites)
 	{
 		
 		// Destroy takes effect at the end of the frame, so the old children are also detached,
@@ -46,16 +46,16 @@ public class SlotController : MonoBehaviour {
 		grid.transform.DetachChildren();
 		// Three extra items repeat the first sprites, so the strip can wrap seamlessly. Five
 		// sprites give 8 items, ordered 0,1,2,3,4,0,1,2.
-		for(int i=0;i<sprints.Length+3;i++)
+		for(int i=0;i<sprites.Length+3;i++)
 		{
-			int index = i % sprints.Length;
+			int index = i % sprites.Length;
 			GameObject go = Instantiate(spinItem) as GameObject;
 			go.transform.parent = grid.transform;
 			go.transform.localScale = spinItem.transform.localScale;
 			
 			UISprite us = go.GetComponent<UISprite>();
 			
-			us.spriteName = sprints[index];
+			us.spriteName = sprites[index];
 		}
 		grid.Reposition();
 	}
@@ -63,22 +63,22 @@ public class SlotController : MonoBehaviour {
 	
 	public void OnSpinLeft()
 	{
-		SlotGrid ug = leftGrid.gameObject.GetComponent<SlotGrid>();
+		SlotGrid slotGrid = leftGrid.gameObject.GetComponent<SlotGrid>();
 		// Spin time is between 3.5 and 4 seconds.
-		ug.startSlot(3+Random.Range(0.5f,1f));
+		slotGrid.startSlot(3+Random.Range(0.5f,1f));
 	}
 	
 	public void OnSpinMid()
 	{
 		Debug.Log("MID:"+midGrid.transform.position.x+" "+midGrid.transform.position.y);
-		SlotGrid ug = midGrid.gameObject.GetComponent<SlotGrid>();
-		ug.startSlot(3+Random.Range(0.5f,1f));
+		SlotGrid slotGrid = midGrid.gameObject.GetComponent<SlotGrid>();
+		slotGrid.startSlot(3+Random.Range(0.5f,1f));
 	}
 	
 	public void OnSpinRight()
 	{
-		SlotGrid ug = rightGrid.gameObject.GetComponent<SlotGrid>();
-		ug.startSlot(3+Random.Range(0.5f,1f));
+		SlotGrid slotGrid = rightGrid.gameObject.GetComponent<SlotGrid>();
+		slotGrid.startSlot(3+Random.Range(0.5f,1f));
 	}
 	
 	public void OnBack()
