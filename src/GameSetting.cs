@@ -245,9 +245,9 @@ public partial class GameSetting
                 Debug.LogError("player configuration not exists");
             playerConfigurationString = playerConfigurationFile.text;
             PlayerPrefs.SetString(PlayerConfigurationKey, playerConfigurationString);
-            JsonReader readerP = new JsonReader(playerConfigurationString);
-            readerP.SkipNonMembers = true;
-            playerConfiguration = JsonMapper.ToObject<PlayerConfiguration>(readerP);
+            JsonReader playerConfigurationReader = new JsonReader(playerConfigurationString);
+            playerConfigurationReader.SkipNonMembers = true;
+            playerConfiguration = JsonMapper.ToObject<PlayerConfiguration>(playerConfigurationReader);
 
             TextAsset userPackFile = Resources.Load("pack", typeof(TextAsset)) as TextAsset;
             if (userPackFile == null)
@@ -487,9 +487,9 @@ public partial class GameSetting
         TextAsset playerConfigurationFile = Resources.Load("player", typeof(TextAsset)) as TextAsset;
         if (playerConfigurationFile == null)
             Debug.LogError("player configuration not exists");
-        JsonReader readerP = new JsonReader(playerConfigurationFile.text);
-        readerP.SkipNonMembers = true;
-        PlayerConfiguration playerConfigurationNew = JsonMapper.ToObject<PlayerConfiguration>(readerP);
+        JsonReader playerConfigurationReader = new JsonReader(playerConfigurationFile.text);
+        playerConfigurationReader.SkipNonMembers = true;
+        PlayerConfiguration playerConfigurationNew = JsonMapper.ToObject<PlayerConfiguration>(playerConfigurationReader);
         playerConfiguration.versionCode = playerConfigurationNew.versionCode;
     }
 
@@ -531,9 +531,9 @@ public partial class GameSetting
 
         string playerConfigurationString = playerConfigurationFile.text;
         PlayerPrefs.SetString(PlayerConfigurationKey, playerConfigurationString);
-        JsonReader reader1 = new JsonReader(playerConfigurationString);
-        reader1.SkipNonMembers = true;
-        playerConfiguration = JsonMapper.ToObject<PlayerConfiguration>(reader1);
+        JsonReader playerConfigurationReader = new JsonReader(playerConfigurationString);
+        playerConfigurationReader.SkipNonMembers = true;
+        playerConfiguration = JsonMapper.ToObject<PlayerConfiguration>(playerConfigurationReader);
 
         TextAsset userPackFile = Resources.Load("pack", typeof(TextAsset)) as TextAsset;
         if (userPackFile == null)
@@ -541,9 +541,9 @@ public partial class GameSetting
             
         string userPackString = userPackFile.text;
         PlayerPrefs.SetString(UserPackKey, userPackString);
-        JsonReader reader2 = new JsonReader(userPackString);
-        reader2.SkipNonMembers = true;
-        userPack = JsonMapper.ToObject<UserPack>(reader2);
+        JsonReader userPackReader = new JsonReader(userPackString);
+        userPackReader.SkipNonMembers = true;
+        userPack = JsonMapper.ToObject<UserPack>(userPackReader);
     }
 
 
@@ -554,8 +554,7 @@ public partial class GameSetting
     public void reset15()
     {
         //Resource 400, gold80
-        string id = "20001";
-        playerConfiguration.leftWeapon.itemId = id;
+        playerConfiguration.leftWeapon.itemId = "20001";
         playerConfiguration.grenade.itemId = string.Empty;
         playerConfiguration.itemSlots[0].itemId = string.Empty;
             
@@ -568,9 +567,9 @@ public partial class GameSetting
         if (playerConfigurationFile == null)
             Debug.LogError("weapon configuration not exists");
 
-        JsonReader readerP = new JsonReader( playerConfigurationFile.text);
-        readerP.SkipNonMembers = true;
-        PlayerConfiguration playerConfigurationNew = JsonMapper.ToObject<PlayerConfiguration>(readerP);
+        JsonReader playerConfigurationReader = new JsonReader( playerConfigurationFile.text);
+        playerConfigurationReader.SkipNonMembers = true;
+        PlayerConfiguration playerConfigurationNew = JsonMapper.ToObject<PlayerConfiguration>(playerConfigurationReader);
         playerConfiguration.versionCode = playerConfigurationNew.versionCode;
         
         //userPack
@@ -580,9 +579,9 @@ public partial class GameSetting
 
         string userPackString = userPackFile.text;
         PlayerPrefs.SetString(UserPackKey, userPackString);
-        JsonReader reader2 = new JsonReader(userPackString);
-        reader2.SkipNonMembers = true;
-        userPack = JsonMapper.ToObject<UserPack>(reader2);
+        JsonReader userPackReader = new JsonReader(userPackString);
+        userPackReader.SkipNonMembers = true;
+        userPack = JsonMapper.ToObject<UserPack>(userPackReader);
     }
 
     /// <summary>
@@ -591,8 +590,7 @@ public partial class GameSetting
     public void reset28()
     {
         //Resource 3464, gold 80
-        string id = "20001";
-        playerConfiguration.leftWeapon.itemId = id;
+        playerConfiguration.leftWeapon.itemId = "20001";
         playerConfiguration.grenade.itemId = string.Empty;
         playerConfiguration.itemSlots[0].itemId = string.Empty;
         playerConfiguration.cash = 3464;
@@ -604,9 +602,9 @@ public partial class GameSetting
         if (playerConfigurationFile == null)
             Debug.LogError("weapon configuration not exists");
 
-        JsonReader readerP = new JsonReader( playerConfigurationFile.text);
-        readerP.SkipNonMembers = true;
-        PlayerConfiguration playerConfigurationNew = JsonMapper.ToObject<PlayerConfiguration>(readerP);
+        JsonReader playerConfigurationReader = new JsonReader( playerConfigurationFile.text);
+        playerConfigurationReader.SkipNonMembers = true;
+        PlayerConfiguration playerConfigurationNew = JsonMapper.ToObject<PlayerConfiguration>(playerConfigurationReader);
         playerConfiguration.versionCode = playerConfigurationNew.versionCode;
         
 
@@ -617,9 +615,9 @@ public partial class GameSetting
 
         string userPackString = userPackFile.text;
         PlayerPrefs.SetString(UserPackKey, userPackString);
-        JsonReader reader2 = new JsonReader(userPackString);
-        reader2.SkipNonMembers = true;
-        userPack = JsonMapper.ToObject<UserPack>(reader2);
+        JsonReader userPackReader = new JsonReader(userPackString);
+        userPackReader.SkipNonMembers = true;
+        userPack = JsonMapper.ToObject<UserPack>(userPackReader);
     }
     
     /// <summary>
