@@ -155,7 +155,6 @@ public class SFSM_Sniper_Zombie : MonoBehaviour {
 			r.resource.cash = cashRewards;
 			r.headshots = headShotsNum;
 			r.kills = killZombieNum;
-			r.headshots = headShotsNum;
 			r.headshotCash = headshotCashRewards;
 			r.exp = exp;
 			r.mission = mission;
@@ -296,7 +295,6 @@ public class SFSM_Sniper_Zombie : MonoBehaviour {
 			r.resource.cash = cashRewards;
 			r.headshots = headShotsNum;
 			r.kills = killZombieNum;
-			r.headshots = headShotsNum;
 			r.headshotCash = headshotCashRewards;
 			r.exp = exp;
 			r.mission = mission;
@@ -402,7 +400,6 @@ public class SFSM_Sniper_Zombie : MonoBehaviour {
 			r.resource.cash = cashRewards;
 			r.headshots = headShotsNum;
 			r.kills = killZombieNum;
-			r.headshots = headShotsNum;
 			r.exp = exp;
 			r.mission = mission;
 			r.time = (int)(Time.time - startTime);
